@@ -12,25 +12,29 @@ public static class Program
     {
         Start();
         foreach (string line in Console.In.ReadToEnd().Split('\n'))
-        {
-            string[] words = line.Trim().Split(' ');
-            if (words[0] == "click")
-            {
-                Input.held.Add("mouse0up");
-                Engine.Frame();
-                Input.held.Clear();
-            }
-            else if (words.Length == 2 && Array.IndexOf(new[] { "left", "right", "up", "down", "wait" }, words[0]) >= 0
-                && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds))
-            {
-                Input.held.Add(words[0]);
-                Engine.Run(seconds);
-                Input.held.Clear();
-            }
-        }
+            Play(line);
         foreach (GameObject go in Engine.objects)
             if (go.activeSelf)
                 Console.WriteLine($"{go.name} ({go.transform.position.x:0.00}, {go.transform.position.y:0.00})");
+    }
+
+    // Plays one step of input; a line it can't read is skipped.
+    public static void Play(string line)
+    {
+        string[] words = line.Trim().Split(' ');
+        if (words[0] == "click")
+        {
+            Input.held.Add("mouse0up");
+            Engine.Frame();
+            Input.held.Clear();
+        }
+        else if (words.Length == 2 && Array.IndexOf(new[] { "left", "right", "up", "down", "wait" }, words[0]) >= 0
+            && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds))
+        {
+            Input.held.Add(words[0]);
+            Engine.Run(seconds);
+            Input.held.Clear();
+        }
     }
 
     // Registers the scenes and loads Main.

@@ -15,15 +15,7 @@ public class GameTests
     public GameTests()
     {
         Console.SetOut(output);
-        Input.held.Clear();
         Program.Start();
-    }
-
-    static void Hold(string key, float seconds)
-    {
-        Input.held.Add(key);
-        Engine.Run(seconds);
-        Input.held.Clear();
     }
 
     static GameObject[] Clones(string name) => Engine.objects.Where(o => o.name == name + "(Clone)").ToArray();
@@ -31,8 +23,8 @@ public class GameTests
     [Fact]
     public void PlayerWhoMovesAwayReachesVictoryThroughEveryPrisonLevel()
     {
-        Hold("right", 2);
-        Hold("down", 175);
+        Program.Play("right 2");
+        Program.Play("down 175");
         string shown = output.ToString();
         Assert.Equal("Victory", SceneManager.active);
         Assert.Contains("MAXIMUM DEATH", shown);
@@ -82,7 +74,7 @@ public class GameTests
         SceneManager.LoadScene("GameOver");
         Engine.Run(1);
         Assert.Null(GameObject.Find("Player"));
-        Hold("mouse0up", 1f / 60);
+        Program.Play("click");
         Engine.Frame();
         Assert.Equal("Main", SceneManager.active);
         Assert.NotNull(GameObject.Find("Player"));
@@ -92,8 +84,8 @@ public class GameTests
     public void ArrowKeysMoveTheHeartAndCountTheDistance()
     {
         GameObject player = GameObject.Find("Player");
-        Hold("right", 1);
-        Hold("up", 1);
+        Program.Play("right 1");
+        Program.Play("up 1");
         Assert.Equal(3, player.transform.position.x, 2);
         Assert.Equal(0, player.transform.position.y, 2);
         Assert.Equal(6, player.GetComponent<UndertaleHeartTest>().distanceMoved, 2);
