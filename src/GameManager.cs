@@ -66,11 +66,14 @@ public class GameManager : Singleton<GameManager>
     }
     IEnumerator GameOverSequence()
     {
-        // GameObject.Find returns only active objects. "Music", "FillBlackScreen" and "JailCell"
-        // must be active here, or GetComponent is called on null and throws.
+        // GameObject.Find returns only active objects. "Music" and "FillBlackScreen" must be active
+        // here, or GetComponent is called on null and throws. "JailCell" is already hidden once
+        // Victory has begun.
         GameObject.Find("Music").GetComponent<AudioSource>().Stop();
         GameObject.Find("FillBlackScreen").GetComponent<SpriteRenderer>().enabled = true;
-        GameObject.Find("JailCell").GetComponent<SpriteRenderer>().enabled = false;
+        GameObject jailCell = GameObject.Find("JailCell");
+        if (jailCell != null)
+            jailCell.GetComponent<SpriteRenderer>().enabled = false;
         prisonLevelDisplay.enabled = false;
         HPDisplay.color = new Color(0.3254902f, 0.02745098f, 0.1803922f, 1.0f);
         yield return new WaitForSeconds(2);

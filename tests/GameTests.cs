@@ -69,6 +69,18 @@ public class GameTests
     }
 
     [Fact]
+    public void LastHitAfterVictoryHidTheJailCellStillLoadsGameOver()
+    {
+        Program.Play("right 2");
+        while (GameObject.Find("JailCell") != null)
+            Program.Play("down 0.5");
+        for (int hit = 0; hit < 3; hit++)
+            GameManager.Instance.DamagePlayer();
+        Engine.Run(2.1f);
+        Assert.Equal("GameOver", SceneManager.active);
+    }
+
+    [Fact]
     public void ClickInGameOverLoadsMain()
     {
         SceneManager.LoadScene("GameOver");
