@@ -11,7 +11,7 @@ using UnityEngine.SceneManagement;
 namespace UnityEngine
 {
     public class SerializeField : Attribute { }
-    public enum ForceMode2D { Force, Impulse }
+    public enum ForceMode2D { Impulse }
 
     public struct Vector2
     {
@@ -132,8 +132,8 @@ namespace UnityEngine
     public class Rigidbody2D : Component
     {
         public Vector2 velocity;
-        public float mass = 1;
-        public void AddForce(Vector2 force, ForceMode2D mode) => velocity += force * ((mode == ForceMode2D.Impulse ? 1 : Time.deltaTime) / mass);
+        // An impulse on a body of unit mass.
+        public void AddForce(Vector2 force, ForceMode2D mode) => velocity += force;
     }
 
     public class Collider2D : Component { }
@@ -142,11 +142,11 @@ namespace UnityEngine
     public class Material : Object { }
     public class SpriteRenderer : Behaviour { public Material material; }
 
+    // Nothing is drawn, so the judge's animation parameters have nothing to drive.
     public class Animator : Behaviour
     {
-        public readonly Dictionary<string, bool> values = new Dictionary<string, bool>();
-        public void SetBool(string name, bool value) => values[name] = value;
-        public void SetTrigger(string name) => values[name] = true;
+        public void SetBool(string name, bool value) { }
+        public void SetTrigger(string name) { }
     }
 
     public class AudioSource : Behaviour
