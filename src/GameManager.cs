@@ -173,7 +173,7 @@ public class GameManager : Singleton<GameManager>
         yield return new WaitForSeconds(3);
         StartCoroutine(Intermission2());
         // Intermission2 is started first. Destroy takes effect at the end of this frame.
-        Destroy(syringe.gameObject);
+        Destroy(syringe);
         yield return null;
     }
     IEnumerator Intermission2()

@@ -96,7 +96,6 @@ namespace UnityEngine
         internal readonly List<Component> parts = new List<Component>();
         internal bool active = true, live;
         public Transform transform;
-        public GameObject gameObject => this;
         public bool activeSelf => active;
         // A prefab stays out of the scene: it never runs, collides or is found.
         public GameObject(string name, bool prefab = false)
