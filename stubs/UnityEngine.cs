@@ -83,7 +83,7 @@ namespace UnityEngine
         public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation)
         {
             var copy = new GameObject(original.name + "(Clone)", true);
-            foreach (var part in original.parts.Where(p => !(p is Transform))) copy.Attach(part.Clone());
+            foreach (var part in original.parts.Where(p => !(p is Transform))) copy.Attach((Component)part.MemberwiseClone());
             copy.transform.position = position;
             Engine.Add(copy);
             return copy;
@@ -116,7 +116,6 @@ namespace UnityEngine
         public GameObject gameObject;
         public Transform transform => gameObject.transform;
         public T GetComponent<T>() => gameObject.GetComponent<T>();
-        internal Component Clone() => (Component)MemberwiseClone();
     }
 
     public class Transform : Component { public Vector3 position; }
